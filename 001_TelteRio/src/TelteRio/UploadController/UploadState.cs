@@ -1,0 +1,14 @@
+using log4net;
+using Elvivio;
+
+namespace TelteRio
+{
+    public enum UploadState
+    {
+        InProgress,
+        Cancelled,
+        Paused,
+        Resumed,
+        Error
+    }
+}

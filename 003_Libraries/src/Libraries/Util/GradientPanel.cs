@@ -1,0 +1,32 @@
+namespace Elvivio
+{
+    using System.Drawing;
+    using System.Drawing.Drawing2D;
+    using System.Windows.Forms;
+
+    public class GradientPanel : Panel
+    {
+        public Color GradientColorBottom { get; set; }
+
+        public Color GradientColorTop { get; set; }
+
+        public LinearGradientMode GradientMode { get; set; }
+
+        public GradientPanel()
+        {
+            this.SetStyle(ControlStyles.UserPaint, true);
+            this.GradientColorBottom = SystemColors.Control;
+            this.GradientColorTop = SystemColors.Control;
+            this.GradientMode = LinearGradientMode.Vertical;
+        }
+
+        protected override void OnPaintBackground(PaintEventArgs pevent)
+        {
+            base.OnPaintBackground(pevent);
+            using (var fillBrush = new LinearGradientBrush(this.ClientRectangle, this.GradientColorBottom, this.GradientColorTop, this.GradientMode))
+            { 
+                pevent.Graphics.FillRectangle(fillBrush, this.ClientRectangle);
+            }
+        }
+    }
+}
