@@ -49,7 +49,7 @@ namespace TelteRio
                             var guid = directoryInfo.Name;
                             Log.Debug("Checking prepare folder:" + guid);
 
-                            var iniFile = directoryInfo.FullName + "\\info.ini";
+                            var iniFile = directoryInfo.FullName + "/info.ini";
 
                             if (!File.Exists(iniFile) && !Directory.Exists(Elvivio.FileUtilities.GetSend6PrepareDir() + guid))
                             {

@@ -89,7 +89,7 @@ namespace TelteRio
 			}
 
 			var streamFileToSend = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-			var streamFileChink = new FileStream(FileUtilities.GetSend6UploadDir() + "\\" + ThreadManagement.CurrentUploadItem.UploadId + "\\" + fileId + "-chunk.upl", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
+			var streamFileChink = new FileStream(FileUtilities.GetSend6UploadDir() + "/" + ThreadManagement.CurrentUploadItem.UploadId + "/" + fileId + "-chunk.upl", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
 			int bytesRead = 0;
 			const int chunkSize = 500000;
 			var chunkBytes = new byte[chunkSize];
@@ -197,7 +197,7 @@ namespace TelteRio
                                   
 								mTotalBytesUploaded += fileInfo.Length;
 
-								var fileTempName = FileUtilities.GetSend6UploadDir() + ThreadManagement.CurrentUploadItem.UploadId + "\\" + mFileList[i].fileId + ".tmp~";
+								var fileTempName = FileUtilities.GetSend6UploadDir() + ThreadManagement.CurrentUploadItem.UploadId + "/" + mFileList[i].fileId + ".tmp~";
 
 								File.Move(fileTempName, fileTempName.Replace(".tmp~", ".tmp"));
 								File.Delete(mFileList[i].pathToChunk);
@@ -229,7 +229,7 @@ namespace TelteRio
                             Log.Error("Failed Upload " + mFileList[i]);
                             Log.Error("LastErrorText: " + _mUploadList[i].LastErrorText);                          
 
-							var fileTempName = FileUtilities.GetSend6UploadDir() + ThreadManagement.CurrentUploadItem.UploadId + "\\" + mFileList[i].fileId + ".tmp~";
+							var fileTempName = FileUtilities.GetSend6UploadDir() + ThreadManagement.CurrentUploadItem.UploadId + "/" + mFileList[i].fileId + ".tmp~";
 							
 							File.Move(fileTempName, fileTempName.Replace(".tmp~", ".tmp"));
 							File.Delete(mFileList[i].pathToChunk);

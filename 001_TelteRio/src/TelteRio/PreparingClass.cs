@@ -39,7 +39,7 @@ namespace TelteRio
 			Log.Debug("Start upload:" + guid);
 
 			// Kiem tra xem lan truoc da ket thuc chua
-			if (!Directory.Exists(FileUtilities.GetSend6UploadDir() + guid) || !File.Exists(FileUtilities.GetSend6UploadDir() + guid + "\\info.ini"))
+			if (!Directory.Exists(FileUtilities.GetSend6UploadDir() + guid) || !File.Exists(FileUtilities.GetSend6UploadDir() + guid + "/info.ini"))
 			{
 				PrepareStart();
                 Log.Debug("Preparing Upload " + guid);
@@ -66,7 +66,7 @@ namespace TelteRio
 				// move all info
 				try
 				{
-					File.Copy(FileUtilities.GetSend6TempDir() + guid + ".ini", FileUtilities.GetSend6UploadDir() + guid + "\\info.ini");
+					File.Copy(FileUtilities.GetSend6TempDir() + guid + ".ini", FileUtilities.GetSend6UploadDir() + guid + "/info.ini");
 					File.Delete(FileUtilities.GetSend6TempDir() + guid + ".ini");
 
 					Log.Debug("Kill " + FileUtilities.GetSend6TempDir() + guid + ".ini");
@@ -78,7 +78,7 @@ namespace TelteRio
 
 				try
 				{
-					File.Copy(FileUtilities.GetSend6TempDir() + guid + ".content", FileUtilities.GetSend6UploadDir() + guid + "\\content.content");
+					File.Copy(FileUtilities.GetSend6TempDir() + guid + ".content", FileUtilities.GetSend6UploadDir() + guid + "/content.content");
 					File.Delete(FileUtilities.GetSend6TempDir() + guid + ".content");
                     
 					Log.Debug("Kill " + FileUtilities.GetSend6TempDir() + guid + ".content");
@@ -133,7 +133,7 @@ namespace TelteRio
 					{
 						ThreadManagement.PauseEvent.WaitOne(Timeout.Infinite);
 
-						File.Move(fileInfo.FullName, FileUtilities.GetSend6UploadDir() + ThreadManagement.CurrentUploadItem.UploadId + "\\" + i + ".tmp");
+						File.Move(fileInfo.FullName, FileUtilities.GetSend6UploadDir() + ThreadManagement.CurrentUploadItem.UploadId + "/" + i + ".tmp");
 						
 						i++;
 					}

@@ -63,9 +63,9 @@ namespace TelteRio
 
 		public static void DeleteUpload(string cancelUploadGuid)
 		{
-			if (Directory.Exists(FileUtilities.GetSend6UploadDir() + cancelUploadGuid) && File.Exists(FileUtilities.GetSend6UploadDir() + cancelUploadGuid + "\\info.ini"))
+			if (Directory.Exists(FileUtilities.GetSend6UploadDir() + cancelUploadGuid) && File.Exists(FileUtilities.GetSend6UploadDir() + cancelUploadGuid + "/info.ini"))
 			{
-				File.Delete(FileUtilities.GetSend6UploadDir() + cancelUploadGuid + "\\info.ini");
+				File.Delete(FileUtilities.GetSend6UploadDir() + cancelUploadGuid + "/info.ini");
 			}
 
 			if (Directory.Exists(FileUtilities.GetSend6PrepareDir() + cancelUploadGuid))

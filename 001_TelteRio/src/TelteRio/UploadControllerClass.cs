@@ -204,7 +204,7 @@ namespace TelteRio
         {
             Log.Debug("SendLetter start");
 
-            string infoContentString = FileUtilities.ReadTextFile(FileUtilities.GetSend6UploadDir() + ThreadManagement.CurrentUploadItem.UploadId + "\\info.ini");
+            string infoContentString = FileUtilities.ReadTextFile(FileUtilities.GetSend6UploadDir() + ThreadManagement.CurrentUploadItem.UploadId + "/info.ini");
             Hashtable infoObj = Send6Web.ParseInfo(infoContentString);
 
             var letter = new ZalveRa.Letter();
@@ -222,7 +222,7 @@ namespace TelteRio
                 letter.Password = infoObj["password"].ToString();
             }
 
-            string contentString = FileUtilities.ReadTextFile(FileUtilities.GetSend6UploadDir() + ThreadManagement.CurrentUploadItem.UploadId + "\\content.content");
+            string contentString = FileUtilities.ReadTextFile(FileUtilities.GetSend6UploadDir() + ThreadManagement.CurrentUploadItem.UploadId + "/content.content");
 
             letter.Message = contentString;
             letter.DownloadsLimit = Send6Lib.ObjSend6Info.DownloadsLimit;

@@ -4,7 +4,7 @@ using System.Security.Cryptography;
 using System.Security.Policy;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using Send6Lib;
+using static Elvivio.Send6Lib;
 using log4net;
 
 namespace Elvivio
@@ -22,11 +22,11 @@ namespace Elvivio
         static string GetTempPath()
         {
             var currentPath = Path.GetTempPath();
-            return currentPath.Length > 0 ? currentPath : "\\";
+            return currentPath.Length > 0 ? currentPath : "/";
 
         }
 
-        static string PrepareFolder(string folder) { return GetTempPath() + "BririTor" + string.Format("\\{0}\\", folder); }
+        static string PrepareFolder(string folder) { return GetTempPath() + "BririTor" + string.Format("/{0}/", folder); }
 
         static void CreateDirectory(string folder)
         {
@@ -207,7 +207,7 @@ namespace Elvivio
             var folders = Directory.GetDirectories(GetSend6UploadDir());
             foreach (var folder in folders)
             {
-                if (File.Exists(folder + "\\info.ini"))
+                if (File.Exists(folder + "/info.ini"))
                     return true;
             }
 

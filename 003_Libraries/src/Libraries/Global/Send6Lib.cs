@@ -26,6 +26,7 @@ namespace Elvivio
             try
             {
                 Log.Info("Trying create or update user settings");
+                Directory.CreateDirectory(Path.GetDirectoryName(FileUtilities.SettingsFileName));
                 using (var fs = new FileStream(FileUtilities.SettingsFileName, FileMode.Create, FileAccess.Write))
                 {
                     var s6 = Send6Lib.ObjSend6Info;
