@@ -36,8 +36,8 @@ namespace TelteRio
             this.pnlButtons.Controls.Add(this.btnResume);
             this.pnlButtons.Controls.Add(this.btnCancel);
             this.pnlButtons.Dock = System.Windows.Forms.DockStyle.Top;
-            this.pnlButtons.GradientColorBottom = System.Drawing.Color.SteelBlue;
-            this.pnlButtons.GradientColorTop = System.Drawing.Color.AliceBlue;
+            this.pnlButtons.GradientColorBottom = System.Drawing.Color.AliceBlue;
+            this.pnlButtons.GradientColorTop = System.Drawing.Color.SteelBlue;
             this.pnlButtons.Name = "pnlButtons";
             this.pnlButtons.Size = new System.Drawing.Size(640, 40);
             this.pnlButtons.TabIndex = 0;

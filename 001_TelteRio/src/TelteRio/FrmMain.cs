@@ -29,9 +29,13 @@ namespace TelteRio
             UploadingClass.UploadProgress += ShowProgress;
             UploadingClass.UploadFinish += () => SetStatus("Uploaded");
             UploadingClass.SendLetterStart += () => SetStatus("Sending the letter...");
-            UploadingClass.SendLetterFinish += () => SetStatusAndReload("The letter is sent");
+            UploadingClass.SendLetterFinish += () =>
+            {
+                SetStatus("The letter is sent");
+                ThreadManagement.EvLoading.Set();
+            };
             UploadingClass.UploadBeginStop += () => SetStatus("Stopping...");
-            UploadingClass.UploadStopFinish += () => SetStatusAndReload("Stopped");
+            UploadingClass.UploadStopFinish += () => SetStatus("Stopped");
             UploadingClass.UploadError += SetStatus;
             UploadingClass.UploadCommunicationError += SetStatus;
             SingleInstance.SecondInstanceStarted += show => OnUiThread(() => ReloadAndShow(show));
@@ -83,15 +87,6 @@ namespace TelteRio
         private void SetStatus(string text)
         {
             OnUiThread(() => lblStatus.Text = text);
-        }
-
-        private void SetStatusAndReload(string text)
-        {
-            OnUiThread(() =>
-            {
-                lblStatus.Text = text;
-                ThreadManagement.EvLoading.Set();
-            });
         }
 
         private void OnUiThread(MethodInvoker action)

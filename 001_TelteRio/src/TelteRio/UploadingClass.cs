@@ -213,12 +213,12 @@ namespace TelteRio
                                 Log.Warn("Function Send not returned sent_file_id.");
                             }
                         
-                            SendLetterFinish.Invoke();
-                            
                             FileUtilities.DeleteDirectory(FileUtilities.GetSend6UploadDir() + _uploadController.EntryId);
 
                             _uploadController = null;
                             ThreadManagement.CurrentUploadItem = null;
+
+                            SendLetterFinish.Invoke();
                         }
                         catch (Exception exception)
                         {

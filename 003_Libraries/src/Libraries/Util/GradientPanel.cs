@@ -23,7 +23,7 @@ namespace Elvivio
         protected override void OnPaintBackground(PaintEventArgs pevent)
         {
             base.OnPaintBackground(pevent);
-            using (var fillBrush = new LinearGradientBrush(this.ClientRectangle, this.GradientColorBottom, this.GradientColorTop, this.GradientMode))
+            using (var fillBrush = new LinearGradientBrush(this.ClientRectangle, this.GradientColorTop, this.GradientColorBottom, this.GradientMode))
             { 
                 pevent.Graphics.FillRectangle(fillBrush, this.ClientRectangle);
             }

@@ -137,7 +137,7 @@ namespace Elvivio
 
         private void RemoveClickEvent(Button b)
         {
-            object eventClick = typeof(Control).GetField("EventClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(b);
+            object eventClick = (typeof(Control).GetField("EventClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static) ?? typeof(Control).GetField("ClickEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)).GetValue(b);
             System.ComponentModel.EventHandlerList events = (System.ComponentModel.EventHandlerList)b.GetType().GetProperty("Events", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(b, null);
             events.RemoveHandler(eventClick, events[eventClick]);
         }
