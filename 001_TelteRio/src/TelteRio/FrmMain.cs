@@ -19,6 +19,7 @@ namespace TelteRio
             Send6Lib.GetSend6Info();
             UpdaterScheduller.RunSchedulleIfNeeded();
 
+            // every event is raised without a null check, on a worker thread
             LoadingClass.LoadStart += () => OnUiThread(() => lvUploads.Items.Clear());
             LoadingClass.InsertUploadInTable += item => OnUiThread(() => InsertRow(item));
             LoadingClass.LoadFinish += () => { };
@@ -35,7 +36,7 @@ namespace TelteRio
                 ThreadManagement.EvLoading.Set();
             };
             UploadingClass.UploadBeginStop += () => SetStatus("Stopping...");
-            UploadingClass.UploadStopFinish += () => SetStatus("Stopped");
+            UploadingClass.UploadStopFinish += () => SetStatus("Stopped"); // UploadingClass loads the queue again itself
             UploadingClass.UploadError += SetStatus;
             UploadingClass.UploadCommunicationError += SetStatus;
             SingleInstance.SecondInstanceStarted += show => OnUiThread(() => ReloadAndShow(show));
