@@ -16,15 +16,26 @@ var account = new Account(config["email"] ?? "user@example.com", config["passwor
 var version = config["version"] ?? "1.0.0.0";
 var installer = config["installer"];
 
-// A self-signed certificate for localhost; its public part goes to --cert-out for `cert-sync --user`.
-using var key = RSA.Create(2048);
-var request = new CertificateRequest("CN=localhost", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-var names = new SubjectAlternativeNameBuilder();
-names.AddDnsName("localhost");
-names.AddIpAddress(IPAddress.Loopback);
-request.CertificateExtensions.Add(names.Build());
-var certificate = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
-File.WriteAllText(config["cert-out"] ?? "briritor-stub.pem", certificate.ExportCertificatePem());
+// A self-signed certificate for localhost; its public part goes to --cert-out for `cert-sync --user`, its key
+// beside it, and both are used again at the next start so that the certificate Mono trusts stays the same.
+var certOut = config["cert-out"] ?? "briritor-stub.pem";
+X509Certificate2 certificate;
+if (File.Exists(certOut) && File.Exists(certOut + ".key"))
+{
+    certificate = X509Certificate2.CreateFromPemFile(certOut, certOut + ".key");
+}
+else
+{
+    using var key = RSA.Create(2048);
+    var request = new CertificateRequest("CN=localhost", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+    var names = new SubjectAlternativeNameBuilder();
+    names.AddDnsName("localhost");
+    names.AddIpAddress(IPAddress.Loopback);
+    request.CertificateExtensions.Add(names.Build());
+    certificate = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
+    File.WriteAllText(certOut, certificate.ExportCertificatePem());
+    File.WriteAllText(certOut + ".key", key.ExportPkcs8PrivateKeyPem());
+}
 
 builder.Logging.SetMinimumLevel(LogLevel.Warning);
 builder.WebHost.ConfigureKestrel(kestrel =>
