@@ -64,7 +64,7 @@ namespace ZalveRa
         {
             CommonResponse resp = new CommonResponse();
             var cookieClient = new CookieAwareWebClient();
-            cookieClient.QueryString.Add("email", Login);
+            cookieClient.QueryString.Add("email", Uri.EscapeDataString(Login));
             cookieClient.QueryString.Add("password", Uri.EscapeDataString(Password));
             cookieClient.QueryString.Add("format", "xml");
 

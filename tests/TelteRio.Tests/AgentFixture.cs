@@ -23,7 +23,7 @@ namespace TelteRio.Tests
     /// </summary>
     public sealed class AgentFixture : IDisposable
     {
-        public const string Email = "user@example.com";
+        public const string Email = "user+agent@example.com";
         public const string Password = "p@ss w%rd";
         public const string Domain = "localhost:18443";
 
@@ -204,6 +204,17 @@ namespace TelteRio.Tests
                     ((Button)control).PerformClick();
                 }
             });
+        }
+
+        /// <summary>Waits for the agent's message box, closes it as the user does and returns its text.</summary>
+        public string CloseMessageBox()
+        {
+            Form messageBox = null;
+            WaitUntil(() => (messageBox = OnUi(() => Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == "MessageBoxForm"))) != null
+                            && (bool)messageBox.Invoke((Func<bool>)(() => messageBox.Visible)), 60, "the message box");
+            var text = (string)messageBox.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(messageBox);
+            messageBox.Invoke((MethodInvoker)messageBox.Close);
+            return text;
         }
 
         public void Select(string uploadId)

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
-using System.Windows.Forms;
 using Elvivio;
 using Xunit;
 using ZalveRa;
@@ -121,6 +119,25 @@ namespace TelteRio.Tests
         }
 
         [Fact]
+        public void Upload_OfALetterLeftHalfMovedKeepsItsFilesAndReportsTheFailedMoveOnly()
+        {
+            // an agent stopped while it moved the files: file0.bin is Upload/{id}/0.tmp already, file1.bin is still in Prepare/{id}
+            var uploadId = _agent.QueueLetter("Half moved letter", new[] { 2000, 1000 });
+            var uploadDir = Directory.CreateDirectory(FileUtilities.GetSend6UploadDir() + uploadId).FullName;
+            File.Move(FileUtilities.GetSend6PrepareDir() + uploadId + "/file0.bin", uploadDir + "/0.tmp");
+            _agent.Reload();
+
+            _agent.CloseMessageBox();
+            AgentFixture.WaitUntil(() => ThreadManagement.CurrentUploadItem == null, 30, "the agent to go on without the letter");
+            Assert.True(File.Exists(uploadDir + "/0.tmp"));
+            Assert.Null(_agent.ServerLetter(uploadId));
+
+            Directory.Delete(uploadDir, true);
+            Directory.Delete(FileUtilities.GetSend6PrepareDir() + uploadId, true);
+            _agent.WaitIdle();
+        }
+
+        [Fact]
         public void SendLetter_ReachesTheServerHandsTheLinkToOutlookAndStartsTheNextLetter()
         {
             var first = _agent.QueueLetter("First letter", new[] { 2000, 10 }, "password=secret", "conversationIndex=conversation1", "folderEntryId=folder1");
@@ -190,11 +207,7 @@ namespace TelteRio.Tests
             try
             {
                 _agent.Reload();
-                Form messageBox = null;
-                AgentFixture.WaitUntil(() => (messageBox = _agent.OnUi(() => Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == "MessageBoxForm"))) != null
-                                             && (bool)messageBox.Invoke((Func<bool>)(() => messageBox.Visible)), 60, "the message box");
-                Assert.Equal("Authorization failed.", messageBox.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(messageBox));
-                messageBox.Invoke((MethodInvoker)messageBox.Close);
+                Assert.Equal("Authorization failed.", _agent.CloseMessageBox());
                 AgentFixture.WaitUntil(() => !ThreadManagement.EvLoading.WaitOne(0), 30, "the load to end");
             }
             finally

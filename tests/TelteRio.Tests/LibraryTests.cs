@@ -104,6 +104,14 @@ namespace TelteRio.Tests
             });
             Assert.Equal(new[] { "a.txt 10", "b.txt 20" }, _agent.Files(uploadId).Select(file => file.name + " " + file.total_bytes));
 
+            // a letter the add-in is still laying out (its Temp/{id}.ini written) is no invalid folder
+            var prepareDir = Directory.CreateDirectory(FileUtilities.GetSend6PrepareDir() + uploadId).FullName;
+            File.WriteAllText(FileUtilities.GetSend6TempDir() + uploadId + ".ini", "date=2026-12-11 10:00");
+            FileUtilities.HasUploadQueue();
+            Assert.True(Directory.Exists(prepareDir));
+            Directory.Delete(prepareDir);
+            File.Delete(FileUtilities.GetSend6TempDir() + uploadId + ".ini");
+
             var handovers = _agent.HandoversToLoad;
             try
             {
@@ -163,7 +171,7 @@ namespace TelteRio.Tests
         [Fact]
         public void VersionUpdater_ShowsBothVersionsKeepsDoNotShowAndRunsTheDownloadedInstaller()
         {
-            File.Delete(Path.Combine(_agent.BinDir, "temp.exe"));
+            Array.ForEach(Directory.GetFiles(_agent.BinDir, "temp*.exe"), File.Delete);
             var handovers = _agent.HandoversToShow;
             var updater = _agent.OnUi(() =>
             {
@@ -182,7 +190,7 @@ namespace TelteRio.Tests
 
             _agent.Click(updater, "btnAction");
             AgentFixture.WaitUntil(() => updater.IsDisposed, 30, "the installer to be downloaded and started");
-            Assert.Equal(File.ReadAllBytes(Path.Combine(_agent.BinDir, "TelteRio.exe")), File.ReadAllBytes(Path.Combine(_agent.BinDir, "temp.exe")));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(_agent.BinDir, "TelteRio.exe")), File.ReadAllBytes(Directory.GetFiles(_agent.BinDir, "temp*.exe").Single()));
             AgentFixture.WaitUntil(() => _agent.HandoversToShow > handovers, 30, "the installer to run");
         }
 
@@ -197,6 +205,11 @@ namespace TelteRio.Tests
                     using (var graphics = Graphics.FromImage(bitmap))
                     {
                         panel.PaintGradient(graphics);
+                    }
+                    using (var graphics = Graphics.FromImage(bitmap))
+                    using (var minimized = new PaintedPanel { Size = Size.Empty })
+                    {
+                        minimized.PaintGradient(graphics);
                     }
                     return new[] { bitmap.GetPixel(5, 0), bitmap.GetPixel(5, 99) };
                 }

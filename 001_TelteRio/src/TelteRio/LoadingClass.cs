@@ -60,6 +60,10 @@ namespace TelteRio
                                 continue;
                             }
 
+                            // its files are still moving from Prepare/: the prepare folder below stands for the letter
+                            if (!File.Exists(iniFile))
+                                continue;
+
                             var uploadInfo = Send6Web.ParseInfo(Elvivio.FileUtilities.ReadTextFile(iniFile));
 
                             var size = Convert.ToInt64(uploadInfo["Size"]);
@@ -119,7 +123,11 @@ namespace TelteRio
                                 InsertUploadInTable(uploadItem);
                             }
 
-                            if (ThreadManagement.UploadQueue.SingleOrDefault(wh => wh.UploadId == guid) == null)
+                            UploadItem queuedItem;
+                            lock (ThreadManagement.UploadQueue)
+                                queuedItem = ThreadManagement.UploadQueue.SingleOrDefault(wh => wh.UploadId == guid);
+
+                            if (queuedItem == null)
                             {
                             	if (ThreadManagement.CurrentUploadItem == null || ThreadManagement.CurrentUploadItem.UploadId != guid)
                             	{
@@ -140,7 +148,9 @@ namespace TelteRio
                         {
                             var guid = directoryInfo.Name;
 
-                            var uploadItemExist = ThreadManagement.UploadQueue.SingleOrDefault(wh => wh.UploadId == guid);
+                            UploadItem uploadItemExist;
+                            lock (ThreadManagement.UploadQueue)
+                                uploadItemExist = ThreadManagement.UploadQueue.SingleOrDefault(wh => wh.UploadId == guid);
 
                             if (uploadItemExist == null)
                             {

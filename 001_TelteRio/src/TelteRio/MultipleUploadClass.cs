@@ -130,6 +130,7 @@ namespace TelteRio
 						}
 
 						Log.Error("AddUpload Failed. LastErrorText: " + _mUploadList[i].LastErrorText);
+						_mUploadList[i] = null;
 
 						return false;
 					}

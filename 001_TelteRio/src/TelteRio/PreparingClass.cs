@@ -46,13 +46,20 @@ namespace TelteRio
 
 				ThreadManagement.PauseEvent.WaitOne(Timeout.Infinite);
 
-                DoPrepareUpload();
+                if (!DoPrepareUpload())
+				{
+					ThreadManagement.CurrentUploadItem = null;
+
+					return false;
+				}
 
 				if (ThreadManagement.CancelEvent.WaitOne(0))
 				{
 					Log.Debug("Stop upload as cancelled by user: " + guid);
 
 					FileUtilities.DeleteDirectory(FileUtilities.GetSend6PrepareDir() + guid);
+					FileUtilities.DeleteDirectory(FileUtilities.GetSend6UploadDir() + guid);
+					FileUtilities.DeleteFile(FileUtilities.GetSend6TempDir() + guid + ".ini");
 
 					ThreadManagement.CurrentUploadItem = null;
 
@@ -74,6 +81,12 @@ namespace TelteRio
 				catch (Exception ex)
 				{
 					Log.Error(ex);
+
+					MessageBox.Show(ex.Message, SystemParam.MessageTitle);
+
+					ThreadManagement.CurrentUploadItem = null;
+
+					return false;
 				}
 
 				try
@@ -102,7 +115,7 @@ namespace TelteRio
             return true;
         }
 
-        private static void DoPrepareUpload()
+        private static bool DoPrepareUpload()
 		{
 			Log.Debug("DoPrepareUpload");
 
@@ -113,7 +126,7 @@ namespace TelteRio
 			{
 				MessageBox.Show("Could not find prepare folder " + ThreadManagement.CurrentUploadItem.UploadId, SystemParam.MessageTitle);					
 				
-				return;
+				return false;
 			}
 
 			var tmpSize = FileUtilities.GetFolderSize(sourceDirectory);
@@ -148,7 +161,11 @@ namespace TelteRio
 				Log.Error(ex);							
     
 				MessageBox.Show(ex.Message, SystemParam.MessageTitle);
+
+				return false;
 			}
+
+			return true;
 		}
     }
 }

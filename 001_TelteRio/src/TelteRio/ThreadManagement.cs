@@ -80,10 +80,11 @@ namespace TelteRio
 
         public static void Pause()
         {
-            if (CurrentUploadItem != null)
+            var currentUploadItem = CurrentUploadItem;
+            if (currentUploadItem != null)
             {
                 PauseEvent.Reset();
-                CurrentUploadItem.State = UploadState.Paused;
+                currentUploadItem.State = UploadState.Paused;
             }
         }
 
@@ -108,7 +109,8 @@ namespace TelteRio
             while (true)
             {
                 PauseEvent.WaitOne(Timeout.Infinite);
-                if (CurrentUploadItem == null)
+                var currentUploadItem = CurrentUploadItem;
+                if (currentUploadItem == null)
                 {
                     if (UploadQueue.Count > 0)
                     {
@@ -122,7 +124,7 @@ namespace TelteRio
                 }
                 else
                 {
-                    switch (CurrentUploadItem.State)
+                    switch (currentUploadItem.State)
                     {
                         case UploadState.Cancelled:
 							CurrentUploadItem = null;
@@ -133,7 +135,7 @@ namespace TelteRio
                             break;						
 						case UploadState.Resumed:
 							EvUploading.Set();
-                            CurrentUploadItem.State = UploadState.InProgress;
+                            currentUploadItem.State = UploadState.InProgress;
                             break;
                     }
                 }                

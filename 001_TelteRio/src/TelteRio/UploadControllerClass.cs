@@ -38,11 +38,11 @@ namespace TelteRio
 
             Log.Debug("DoStart - " + item.UploadId);
 
+            EntryId = item.UploadId;
+
             ResetTempFile();
             
             MultipleUpload.initUpload();
-
-            EntryId = item.UploadId;
             
             _started = true;
 

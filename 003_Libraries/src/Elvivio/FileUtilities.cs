@@ -214,7 +214,7 @@ namespace Elvivio
             folders = Directory.GetDirectories(GetSend6PrepareDir());
             foreach (var folder in folders)
             {
-                if (File.Exists(tempPath + folder + ".ini"))
+                if (File.Exists(tempPath + Path.GetFileName(folder) + ".ini"))
                     return false;
                 DeleteDirectory(folder);
             }

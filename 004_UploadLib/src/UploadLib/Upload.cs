@@ -4,6 +4,7 @@ namespace UploadLib
     using System.Collections.Specialized;
     using System.IO;
     using System.Net;
+    using System.Threading;
 
     using RestSharp;
 
@@ -30,7 +31,7 @@ namespace UploadLib
 
         public string LastErrorText { get; private set; }
 
-        public bool UploadInProgress;
+        public volatile bool UploadInProgress;
 
         public bool UploadSuccess;
 
@@ -48,7 +49,7 @@ namespace UploadLib
         {
             get
             {
-                return _numBytesSent;
+                return Interlocked.Read(ref _numBytesSent);
             }
         }
 
@@ -115,12 +116,12 @@ namespace UploadLib
                             {
                                 totalBytesRead += bytesRead;
                                 stream.Write(buffer, 0, bytesRead);
-                                _numBytesSent = totalBytesRead;
+                                Interlocked.Exchange(ref _numBytesSent, totalBytesRead);
                             }
                         }
                         catch
                         {
-                            // ignored
+                            throw;
                         }
                         finally
                         {
@@ -135,7 +136,6 @@ namespace UploadLib
                 request,
                 delegate(IRestResponse resp)
                     {
-                        UploadInProgress = false;
                         ResponseBody = resp.RawBytes;
                         if (resp.StatusCode == HttpStatusCode.OK)
                         {
@@ -145,6 +145,7 @@ namespace UploadLib
                         {
                             LastErrorText = resp.ErrorMessage;
                         }
+                        UploadInProgress = false;
                     });
 
             return true;

@@ -62,7 +62,7 @@ namespace ZalveRa
             _domain = domain;
 
             CookieAwareWebClient cookieClient = new CookieAwareWebClient();
-            cookieClient.QueryString.Add("email", login);
+            cookieClient.QueryString.Add("email", Uri.EscapeDataString(login));
             cookieClient.QueryString.Add("password", Uri.EscapeDataString(password));
             cookieClient.QueryString.Add("format", "xml");
 

@@ -56,7 +56,7 @@ namespace Elvivio
                 string[] elements = str.Split(new[]{'\n'});
                 for(int i = 0, l = elements.GetUpperBound(0); i <= l; ++i)
                 {
-                    string[] pair = elements[i].Trim().Split(new[]{"="}, StringSplitOptions.RemoveEmptyEntries);
+                    string[] pair = elements[i].Trim().Split(new[]{"="}, 2, StringSplitOptions.RemoveEmptyEntries);
                     if(pair.Length == 2)
                         try 
                         {

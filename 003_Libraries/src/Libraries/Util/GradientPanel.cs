@@ -23,6 +23,8 @@ namespace Elvivio
         protected override void OnPaintBackground(PaintEventArgs pevent)
         {
             base.OnPaintBackground(pevent);
+            if (this.ClientRectangle.Width == 0 || this.ClientRectangle.Height == 0)
+                return;
             using (var fillBrush = new LinearGradientBrush(this.ClientRectangle, this.GradientColorTop, this.GradientColorBottom, this.GradientMode))
             { 
                 pevent.Graphics.FillRectangle(fillBrush, this.ClientRectangle);

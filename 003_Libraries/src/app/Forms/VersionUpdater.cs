@@ -59,10 +59,12 @@ namespace Elvivio
             }
             set
             {
-                var regKey = Registry.CurrentUser.CreateSubKey("Software\\BririTorOutlook");
-                if (regKey != null)
+                using (var regKey = Registry.CurrentUser.CreateSubKey("Software\\BririTorOutlook"))
                 {
-                    regKey.SetValue("DontShowMe", value ? "1" : "0");
+                    if (regKey != null)
+                    {
+                        regKey.SetValue("DontShowMe", value ? "1" : "0");
+                    }
                 }
             }
         }
@@ -109,7 +111,7 @@ namespace Elvivio
         public void Update(Action callback)
         {
             lblMessage.Text = "";
-            var setupUploadUrlFromConfig = ConfigurationManager.AppSettings["installUploadUrl"] ?? "http://www.briritor.com/tools/outlook/BriritorOutlook.exe";
+            var setupUploadUrlFromConfig = ConfigurationManager.AppSettings["installUploadUrl"] ?? "https://www.briritor.com/tools/outlook/BriritorOutlook.exe";
 
             webClient.DownloadProgressChanged -= WebClientUploadProgressChanged;
             webClient.DownloadFileCompleted -= WebClientUploadComplited;
@@ -117,13 +119,17 @@ namespace Elvivio
             webClient.DownloadFileCompleted += WebClientUploadComplited;
             try
             {
-                TempFileName = string.Format("temp.exe", DateTime.Now.Ticks);
+                TempFileName = string.Format("temp{0}.exe", DateTime.Now.Ticks);
                 webClient.DownloadFileAsync(new Uri(setupUploadUrlFromConfig), TempFileName);
                 onInstallerRunEvent = callback;
             }
             catch (WebException)
             {
                 MessageBox.Show("Unable to esteblish connection to server");
+            }
+            catch (NotSupportedException)
+            {
+                MessageBox.Show("The previous download has not finished yet");
             }
 
             btnAction.Text = "Cancel";

@@ -61,10 +61,12 @@ namespace Elvivio.UpdaterScheduller
 
         public static void UpdateNextSchedullingdate()
         {
-            var regKey = Registry.CurrentUser.CreateSubKey("Software\\BririTorOutlook");
-            if (regKey != null)
+            using (var regKey = Registry.CurrentUser.CreateSubKey("Software\\BririTorOutlook"))
             {
-                regKey.SetValue(LastUpdateDateRegistryKey, DateTime.UtcNow);
+                if (regKey != null)
+                {
+                    regKey.SetValue(LastUpdateDateRegistryKey, DateTime.UtcNow);
+                }
             }
         }
     }
