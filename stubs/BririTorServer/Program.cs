@@ -1,6 +1,6 @@
 // Stand-in for the BririTor web API (https://{Domain}/client/login and /client/call_api/...) and for the
-// files of the update check (version.txt and the installer), served over http and https. It keeps the account, the uploads and the
-// sent letters in memory and answers in the ZalveRa_Response XML that the ZalveRa classes read.
+// files of the update check (version.txt and the installer), served over http and https. It keeps the account,
+// the uploads and the sent letters in memory and answers in the ZalveRa_Response XML that the ZalveRa classes read.
 // Start: dotnet run --project stubs/BririTorServer -- --port 8443 --http-port 8080 --email user@example.com
 //        --password secret --plan Business --sends-max 10 --version 9.9.9.9 --installer FILE --cert-out FILE
 using System.Net;
