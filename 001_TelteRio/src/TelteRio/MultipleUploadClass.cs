@@ -89,7 +89,7 @@ namespace TelteRio
 			}
 
 			var streamFileToSend = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-			var streamFileChink = new FileStream(FileUtilities.GetSend6UploadDir() + "/" + ThreadManagement.CurrentUploadItem.UploadId + "/" + fileId + "-chunk.upl", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
+			var streamFileChunk = new FileStream(FileUtilities.GetSend6UploadDir() + "/" + ThreadManagement.CurrentUploadItem.UploadId + "/" + fileId + "-chunk.upl", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
 			int bytesRead = 0;
 			const int chunkSize = 500000;
 			var chunkBytes = new byte[chunkSize];
@@ -97,25 +97,25 @@ namespace TelteRio
 			streamFileToSend.Seek(uploadState.data[0].files[fileId].uploaded_bytes, SeekOrigin.Begin);
 			if ((bytesRead = streamFileToSend.Read(chunkBytes, 0, chunkSize)) > 0)
 			{
-				streamFileChink.Write(chunkBytes, 0, bytesRead);
+				streamFileChunk.Write(chunkBytes, 0, bytesRead);
 			}
 
-			streamFileChink.Close();
+			streamFileChunk.Close();
 			streamFileToSend.Close();
 
-			var fileInfoFileChink = new ChunkInfo();
-			fileInfoFileChink.pathToChunk = streamFileChink.Name;
-			fileInfoFileChink.fileId = fileId.ToString();
+			var chunkInfo = new ChunkInfo();
+			chunkInfo.pathToChunk = streamFileChunk.Name;
+			chunkInfo.fileId = fileId.ToString();
 
 			for (var i = 0; i <= MAX_UPLOAD - 1; i++)
 			{
 				if (_mUploadList[i] == null)
 				{
-					mFileList[i] = fileInfoFileChink;
-					_mUploadList[i] = UploaderPackage.GetUploadObject(ThreadManagement.CurrentUploadItem.UploadId, fileId.ToString(), streamFileChink.Name);
+					mFileList[i] = chunkInfo;
+					_mUploadList[i] = UploaderPackage.GetUploadObject(ThreadManagement.CurrentUploadItem.UploadId, fileId.ToString(), streamFileChunk.Name);
 
-					Log.Debug("pathToChink = " + fileInfoFileChink.pathToChunk);
-					Log.Debug("fileId = " + fileInfoFileChink.fileId);
+					Log.Debug("pathToChunk = " + chunkInfo.pathToChunk);
+					Log.Debug("fileId = " + chunkInfo.fileId);
 
 					if (GlobalVars.UseExtendedLog)
 					{
