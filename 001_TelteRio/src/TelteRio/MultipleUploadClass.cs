@@ -91,7 +91,7 @@ namespace TelteRio
 			var streamFileToSend = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 			var streamFileChunk = new FileStream(FileUtilities.GetSend6UploadDir() + "/" + ThreadManagement.CurrentUploadItem.UploadId + "/" + fileId + "-chunk.upl", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
 			int bytesRead = 0;
-			const int chunkSize = 500000;
+			const int chunkSize = SystemParam.DefaultTrunkSize;
 			var chunkBytes = new byte[chunkSize];
 
 			streamFileToSend.Seek(uploadState.data[0].files[fileId].uploaded_bytes, SeekOrigin.Begin);
