@@ -55,16 +55,15 @@ namespace UploadLib
 
         private string GetUri()
         {
-            var uri = (UseSsl ? "https://" : "http://") + HostName;
-            return uri;
+            return (UseSsl ? "https://" : "http://") + HostName;
         }
 
         public bool BlockingUpload()
         {
             var request = new RestRequest(Path, Method.POST);
-            foreach (var key in _uploadParams.Keys)
+            foreach (string key in _uploadParams.Keys)
             {
-                request.AddParameter((string)key, _uploadParams[(string)key]);
+                request.AddParameter(key, _uploadParams[key]);
             }
 
             foreach (string key in _uploadFiles.Keys)
@@ -74,7 +73,7 @@ namespace UploadLib
 
             var client = new RestClient(GetUri()) { CookieContainer = Cookies };
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-            var resp = client.Execute(request) as RestResponse;
+            var resp = client.Execute(request);
 
             if (resp.StatusCode == HttpStatusCode.OK)
             {
@@ -92,9 +91,9 @@ namespace UploadLib
             var client = new RestClient(GetUri()) { CookieContainer = Cookies };
             var request = new RestRequest(Path, Method.POST);
 
-            foreach (var key in _uploadParams.Keys)
+            foreach (string key in _uploadParams.Keys)
             {
-                request.AddParameter((string)key, _uploadParams[(string)key]);
+                request.AddParameter(key, _uploadParams[key]);
             }
             request.AddParameter("chunk_id", Guid.NewGuid());
 
@@ -118,10 +117,6 @@ namespace UploadLib
                                 stream.Write(buffer, 0, bytesRead);
                                 Interlocked.Exchange(ref _numBytesSent, totalBytesRead);
                             }
-                        }
-                        catch
-                        {
-                            throw;
                         }
                         finally
                         {
