@@ -105,16 +105,9 @@ namespace ZalveRa
                 UseSsl = true
             };
 
-            string cookies = string.Empty;
-            foreach (Cookie currentCookie in cookieClient.CookieContainer.GetCookies(new Uri("https://" + _domain)))
-            {
-                cookies += currentCookie + ";";
-            }
-
             upload.Path = PathPlan;
             upload.Cookies = cookieClient.CookieContainer;
             upload.AddParam("format", "xml");
-            upload.Path = PathPlan;
 
             if (!upload.BlockingUpload())
             {
