@@ -79,21 +79,21 @@ namespace Elvivio
                             var proxyPort = regKey.GetValue("ProxyPort");
                             if (proxyPort != null)
                             {
-                                Send6Lib.ObjSend6Info.ProxyPort = proxyPort.ToString().Trim() != string.Empty ? (int?)Convert.ToInt32(regKey.GetValue("ProxyPort")) : null;
+                                Send6Lib.ObjSend6Info.ProxyPort = proxyPort.ToString().Trim() != string.Empty ? (int?)Convert.ToInt32(proxyPort) : null;
                                 FileUtilities.RegistryDeleteValue(regKey, "ProxyPort");
                             }
                                 
                             var attachSize = regKey.GetValue("AttachSize");
                             if (attachSize != null)
                             {
-                                Send6Lib.ObjSend6Info.AttachSize = Convert.ToInt32(regKey.GetValue("AttachSize"));
+                                Send6Lib.ObjSend6Info.AttachSize = Convert.ToInt32(attachSize);
                                 FileUtilities.RegistryDeleteValue(regKey, "AttachSize");
                             }
                             else Send6Lib.ObjSend6Info.AttachSize = 1;
                             var sendOption = regKey.GetValue("SendOption");
                             if (sendOption != null)
                             {
-                                Send6Lib.ObjSend6Info.SendOption = Convert.ToInt32(regKey.GetValue("SendOption"));
+                                Send6Lib.ObjSend6Info.SendOption = Convert.ToInt32(sendOption);
                                 FileUtilities.RegistryDeleteValue(regKey, "SendOption");
                             }
                             else Send6Lib.ObjSend6Info.SendOption = 0;
@@ -108,14 +108,14 @@ namespace Elvivio
                             var expirationLimit = regKey.GetValue("ExpirationLimit");
                             if (expirationLimit != null)
                             {
-                                Send6Lib.ObjSend6Info.ExpirationLimit = regKey.GetValue("ExpirationLimit").ToString();
+                                Send6Lib.ObjSend6Info.ExpirationLimit = expirationLimit.ToString();
                                 FileUtilities.RegistryDeleteValue(regKey, "ExpirationLimit");
                             }
                             else Send6Lib.ObjSend6Info.ExpirationLimit = SystemParam.ExpirationLimit;
                             var downloadsLimit = regKey.GetValue("DownloadsLimit");
                             if (downloadsLimit != null)
                             {
-                                Send6Lib.ObjSend6Info.DownloadsLimit = regKey.GetValue("DownloadsLimit").ToString();
+                                Send6Lib.ObjSend6Info.DownloadsLimit = downloadsLimit.ToString();
                                 FileUtilities.RegistryDeleteValue(regKey, "DownloadsLimit");
                             }
                             else Send6Lib.ObjSend6Info.DownloadsLimit = null;
@@ -123,16 +123,14 @@ namespace Elvivio
                             var usePassProtection = regKey.GetValue("UsePasswordProtection");
                             if (usePassProtection != null)
                             {
-                                var regObj = regKey.GetValue("UsePasswordProtection");
-                                Send6Lib.ObjSend6Info.UsePasswordProtection = regObj != null && regObj.ToString() == "1" ? true : false;
+                                Send6Lib.ObjSend6Info.UsePasswordProtection = usePassProtection.ToString() == "1";
                                 FileUtilities.RegistryDeleteValue(regKey, "UsePasswordProtection");
                             }
 
                             var isHaveBusinessAcount = regKey.GetValue("IsHaveBusinessAcount");
                             if (isHaveBusinessAcount != null)
                             {
-                                var regObj = regKey.GetValue("IsHaveBusinessAcount");
-                                Send6Lib.ObjSend6Info.IsHaveBusinessAcount = regObj != null && regObj.ToString() == "True" ? true : false;
+                                Send6Lib.ObjSend6Info.IsHaveBusinessAcount = isHaveBusinessAcount.ToString() == "True";
                                 FileUtilities.RegistryDeleteValue(regKey, "IsHaveBusinessAcount");
                             }
                             SaveSend6Info();
@@ -153,8 +151,7 @@ namespace Elvivio
                     {
                         ObjSend6Info = Serializer.Deserialize<Send6Info>(fs);
                         ObjSend6Info.Password = PasswordProtection.Unprotect(ObjSend6Info.Password);
-                        var domain = FileUtilities.GetUserDomain();
-                        ObjSend6Info.Domain = domain;
+                        ObjSend6Info.Domain = FileUtilities.GetUserDomain();
                         ZalveRa.Common.SetOptions(ObjSend6Info.Domain, ObjSend6Info.Email, ObjSend6Info.Password);
                     }
                 }

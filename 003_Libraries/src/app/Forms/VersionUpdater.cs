@@ -51,8 +51,8 @@ namespace Elvivio
                 {
                     if (regKey != null)
                     {
-                        var val = (regKey.GetValue("DontShowMe") == null ? string.Empty : regKey.GetValue("DontShowMe").ToString());
-                        return val == "1" ? true : false;
+                        var val = regKey.GetValue("DontShowMe") == null ? string.Empty : regKey.GetValue("DontShowMe").ToString();
+                        return val == "1";
                     }
                     return false;
                 }
