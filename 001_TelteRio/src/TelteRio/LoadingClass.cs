@@ -174,7 +174,7 @@ namespace TelteRio
                             			{
                             				Date = uploadInfo["date"].ToString(),
                             				To = (uploadInfo["to"] != null) ? uploadInfo["to"].ToString() : string.Empty,
-                            				Size = Convert.ToInt64(Elvivio.FileUtilities.GetActualFolderSize(guid)),
+                            				Size = Elvivio.FileUtilities.GetActualFolderSize(guid),
                             				UploadedInBytes = 0,
                             				Percent = 0,
                             				UploadId = guid,

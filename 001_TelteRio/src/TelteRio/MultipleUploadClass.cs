@@ -56,7 +56,7 @@ namespace TelteRio
 				filePath = newFileName;
 			}
 
-			var uploadState = new Api_Upload_State();
+			Api_Upload_State uploadState;
 
 			try
 			{

@@ -222,9 +222,7 @@ namespace TelteRio
                 letter.Password = infoObj["password"].ToString();
             }
 
-            string contentString = FileUtilities.ReadTextFile(FileUtilities.GetSend6UploadDir() + ThreadManagement.CurrentUploadItem.UploadId + "/content.content");
-
-            letter.Message = contentString;
+            letter.Message = FileUtilities.ReadTextFile(FileUtilities.GetSend6UploadDir() + ThreadManagement.CurrentUploadItem.UploadId + "/content.content");
             letter.DownloadsLimit = Send6Lib.ObjSend6Info.DownloadsLimit;
             letter.ExpirationLimit = Send6Lib.ObjSend6Info.ExpirationLimit;
 
