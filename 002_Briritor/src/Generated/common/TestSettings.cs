@@ -2,7 +2,6 @@ namespace ZalveRa
 {
     using System.Xml.Serialization;
     using System;
-    using System.Net;
     using UploadLib;
     using System.Linq;
     using System.IO;
